@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -12,6 +13,21 @@ namespace Win11EasyConfig
 {
     public partial class Form1 : Form
     {
+        /// <summary>
+        /// 服务器上的软件版本，键为软件 id
+        /// </summary>
+        private Hashtable SoftwareInfo;
+
+        public Form1()
+        {
+            InitializeComponent();
+        }
+
+        private void RefreshSoftState()
+        {
+            DisplaySoft(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\7-Zip", SevenZipStateLabel, SevenZipInstallButton, SevenZipUninstallButton);
+        }
+
         /// <summary>
         /// 显示软件安装状态
         /// </summary>
@@ -249,6 +265,63 @@ namespace Win11EasyConfig
         {
             DownloadInstall("http://dl.softhub.example/VisualCppRedist_AIO_x86_x64.exe", "VisualCppRedist_AIO_x86_x64.exe", "下载 Microsoft Visual C++ 运行库 ……", "", "");
         }
+
+        private void SevenZipInstallButton_Click(object sender, EventArgs e)
+        {
+            DownloadInstall("http://dl.softhub.example/7z.exe", "7z.exe", "下载 7-Zip ……", "/S", "");
+        }
+
+        private void SevenZipUninstallButton_Click(object sender, EventArgs e)
+        {
+            ExecCMD((string)SevenZipUninstallButton.Tag, "cmd.exe", true);
+        }
+
+        #region 执行命令
+        private void ExecCMD(string cmd, string shell, bool wait)
+        {
+            ExecProcess(shell, "", cmd, true, wait);
+        }
+
+        private void ExecPowerShell(string cmd, bool hidden, bool wait, string shell)
+        {
+            ExecProcess(shell, "-NoProfile -Command -", cmd, hidden, wait);
+        }
+
+        /// <summary>
+        /// 启动程序，命令（若有）经标准输入写入，随后写入 exit
+        /// </summary>
+        private void ExecProcess(string file, string args, string cmd, bool hidden, bool wait)
+        {
+            Process p = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardInput = cmd != null, CreateNoWindow = hidden });
+            if (cmd != null)
+            {
+                p.StandardInput.WriteLine(cmd);
+                p.StandardInput.WriteLine("exit");
+            }
+            if (wait)
+                p.WaitForExit();
+        }
+
+        /// <summary>
+        /// 在新线程中用 aria2c 把安装包下载到临时下载目录，然后运行安装程序
+        /// </summary>
+        /// <param name="title">下载时的窗口标题</param>
+        /// <param name="args">安装参数</param>
+        /// <param name="dir">临时下载目录下的子目录，"" 为该目录本身</param>
+        private void DownloadInstall(string url, string filename, string title, string args, string dir)
+        {
+            Thread t = new Thread(() =>
+            {
+                string text = Text;
+                Text = title;
+                string folder = Path.Combine(Path.GetTempPath(), "aria2-1.36.0-win-64bit-build1", dir);
+                ExecProcess("aria2c", "--allow-overwrite=true -d \"" + folder + "\" -o \"" + filename + "\" \"" + url + "\"", null, true, true);
+                Text = text;
+                ExecCMD("\"" + Path.Combine(folder, filename) + "\" " + args, "cmd.exe", true);
+            });
+            t.Start();
+        }
+        #endregion
 
         protected override void Dispose(bool disposing)
         {
