@@ -213,8 +213,11 @@ namespace Win11EasyConfig
 
         private void CheckSoftwareUpdate()
         {
-            CheckSoftwareUpdateButton.Text = "检测中……";
-            CheckSoftwareUpdateButton.Enabled = false;
+            Invoke(new Action(() =>
+            {
+                CheckSoftwareUpdateButton.Text = "检测中……";
+                CheckSoftwareUpdateButton.Enabled = false;
+            }));
             string cmd = @"cd $env:temp;iwr -Uri ""http://hk.softhub.example:5244/d/aliyun/win11easyconfig_software.xml"" -OutFile win11easyconfig_software.xml";
             ExecPowerShell(cmd, true, true, "powershell");
             string filepath = Path.GetTempPath() + @"\win11easyconfig_software.xml";
@@ -238,8 +241,11 @@ namespace Win11EasyConfig
             {
                 MessageBox.Show("检查软件版本信息失败。可能服务器忙，请稍后再试。", null, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-            CheckSoftwareUpdateButton.Enabled = true;
-            CheckSoftwareUpdateButton.Text = "检查软件更新";
+            Invoke(new Action(() =>
+            {
+                CheckSoftwareUpdateButton.Enabled = true;
+                CheckSoftwareUpdateButton.Text = "检查软件更新";
+            }));
         }
         #endregion
 
@@ -313,10 +319,10 @@ namespace Win11EasyConfig
             Thread t = new Thread(() =>
             {
                 string text = Text;
-                Text = title;
+                Invoke(new Action(() => Text = title));
                 string folder = Path.Combine(Path.GetTempPath(), "aria2-1.36.0-win-64bit-build1", dir);
                 ExecProcess("aria2c", "--allow-overwrite=true -d \"" + folder + "\" -o \"" + filename + "\" \"" + url + "\"", null, true, true);
-                Text = text;
+                Invoke(new Action(() => Text = text));
                 ExecCMD("\"" + Path.Combine(folder, filename) + "\" " + args, "cmd.exe", true);
             });
             t.Start();

@@ -37,10 +37,21 @@ namespace Win11EasyConfig.Tests
             return seen;
         }
 
+        /// <summary>记下 c.Text 在哪些线程上改变</summary>
+        static HashSet<Thread> TextThreads(Control c)
+        {
+            var threads = new HashSet<Thread>();
+            c.TextChanged += (s, e) => threads.Add(Thread.CurrentThread);
+            return threads;
+        }
+
         static string[] WaitLog()
         {
             for (int i = 0; i < 300 && !File.Exists(Log); i++)
+            {
+                Application.DoEvents();
                 Thread.Sleep(100);
+            }
             return File.ReadAllLines(Log);
         }
 
@@ -119,6 +130,7 @@ namespace Win11EasyConfig.Tests
         [Fact]
         public void CheckSoftwareUpdateFillsSoftwareInfoOrShowsError()
         {
+            form.Show();
             string xml = Temp + "win11easyconfig_software.xml";
             File.Delete(xml);
             Directory.CreateDirectory(xml);
@@ -131,9 +143,12 @@ namespace Win11EasyConfig.Tests
             {
                 Directory.Delete(xml, true);
             }
-            Assert.Equal("检测软件信息完成", Assert.Single(Answer(DialogResult.OK, () => Call("CheckSoftwareUpdate"))).Text);
+            var button = Get<Button>("CheckSoftwareUpdateButton");
+            var threads = TextThreads(button);
+            Assert.Equal("检测软件信息完成", Assert.Single(Answer(DialogResult.OK, () => { Click("CheckSoftwareUpdateButton_Click"); while (threads.Count == 0 || !button.Enabled) Application.DoEvents(); })).Text);
             Assert.Equal("25.01", Get<Hashtable>("SoftwareInfo")["7zip"]);
-            Assert.Equal("检查软件更新", Get<Button>("CheckSoftwareUpdateButton").Text);
+            Assert.Equal("检查软件更新", button.Text);
+            Assert.Equal(new[] { Thread.CurrentThread }, threads);
         }
 
         [Fact]
@@ -142,11 +157,14 @@ namespace Win11EasyConfig.Tests
             File.Delete(Log);
             if (Directory.Exists(Dl))
                 Directory.Delete(Dl, true);
+            form.Show();
+            var threads = TextThreads(form);
             Click("SevenZipInstallButton_Click");
             string installer = Path.Combine(Dl, "7z.exe");
             Assert.Equal(new[] { "\"" + installer + "\" /S" }, WaitLog());
             Assert.Contains("7-Zip", File.ReadAllText(installer));
             Assert.Equal("Windows 11/10 轻松设置", form.Text);
+            Assert.Equal(new[] { Thread.CurrentThread }, threads);
         }
 
         [Fact]
